@@ -6,14 +6,17 @@ using System.Security;
 internal unsafe partial class Module
 {
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int DefWindowProcA(HWND__* p0, uint p1, uint p2, int p3);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern void PostQuitMessage(int p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int UnregisterClassA(sbyte* p0, HINSTANCE__* p1);
 
@@ -22,14 +25,17 @@ internal unsafe partial class Module
     public static extern uint timeEndPeriod(uint p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int DispatchMessageA(tagMSG* p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int TranslateMessage(tagMSG* p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int PeekMessageA(tagMSG* p0, HWND__* p1, uint p2, uint p3, uint p4);
 
@@ -38,14 +44,17 @@ internal unsafe partial class Module
     public static extern uint timeBeginPeriod(uint p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int UpdateWindow(HWND__* p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int ShowWindow(HWND__* p0, int p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern void* memset(void* p0, int p1, uint p2);
 
@@ -58,18 +67,22 @@ internal unsafe partial class Module
     public static extern int DirectInput8Create(HINSTANCE__* p0, uint p1, _GUID* p2, void** p3, IUnknown* p4);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern HWND__* GetDesktopWindow();
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern HWND__* CreateWindowExA(uint p0, sbyte* p1, sbyte* p2, uint p3, int p4, int p5, int p6, int p7, HWND__* p8, HMENU__* p9, HINSTANCE__* p10, void* p11);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("user32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern ushort RegisterClassExA(tagWNDCLASSEXA* p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("kernel32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern HINSTANCE__* GetModuleHandleA(sbyte* p0);
 
@@ -78,6 +91,7 @@ internal unsafe partial class Module
     public static extern D3DXVECTOR3* D3DXVec3Normalize(D3DXVECTOR3* p0, D3DXVECTOR3* p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern double acos(double p0);
 
@@ -102,6 +116,7 @@ internal unsafe partial class Module
     public static extern D3DXMATRIX* D3DXMatrixTranslation(D3DXMATRIX* p0, float p1, float p2, float p3);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("d3dx9_43.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern D3DXMATRIX* D3DXMatrixMultiply(D3DXMATRIX* p0, D3DXMATRIX* p1, D3DXMATRIX* p2);
 
@@ -146,54 +161,67 @@ internal unsafe partial class Module
     public static extern int MessageBoxA(HWND__* p0, sbyte* p1, sbyte* p2, uint p3);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("d3d9.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern IDirect3D9* Direct3DCreate9(uint p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioAscend(HMMIO__* p0, _MMCKINFO* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "free")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern void delete(void* p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern void* memcpy(void* p0, void* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern void* @new(uint p0);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int mmioRead(HMMIO__* p0, sbyte* p1, int p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioDescend(HMMIO__* p0, _MMCKINFO* p1, _MMCKINFO* p2, uint p3);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioClose(HMMIO__* p0, uint p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern HMMIO__* mmioOpenA(sbyte* p0, _MMIOINFO* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int mmioSeek(HMMIO__* p0, int p1, int p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioSetInfo(HMMIO__* p0, _MMIOINFO* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioAdvance(HMMIO__* p0, _MMIOINFO* p1, uint p2);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("winmm.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern uint mmioGetInfo(HMMIO__* p0, _MMIOINFO* p1, uint p2);
 
@@ -206,6 +234,7 @@ internal unsafe partial class Module
     public static extern int D3DXComputeNormals(ID3DXBaseMesh* p0, uint* p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("kernel32.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int lstrlenA(sbyte* p0);
 
@@ -214,10 +243,12 @@ internal unsafe partial class Module
     public static extern int D3DXLoadMeshHierarchyFromXA(sbyte* p0, uint p1, IDirect3DDevice9* p2, ID3DXAllocateHierarchy* p3, ID3DXLoadUserData* p4, _D3DXFRAME** p5, ID3DXAnimationController** p6);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("d3dx9_43.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern int D3DXFrameDestroy(_D3DXFRAME* p0, ID3DXAllocateHierarchy* p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("d3dx9_43.dll")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern _D3DXFRAME* D3DXFrameFind(_D3DXFRAME* p0, sbyte* p1);
 
@@ -226,6 +257,7 @@ internal unsafe partial class Module
     public static extern int strcmp(sbyte* p0, sbyte* p1);
 
     [SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     public static extern double sqrt(double p0);
 
@@ -452,6 +484,19 @@ internal unsafe partial class Module
         return self;
     }
 
+    /// <summary>
+    /// The object's constructor: its 256 parts sit 328 bytes apart from offset 0.
+    /// </summary>
+    [SpecialName]
+    public static _OBJECT* li(_OBJECT* self)
+    {
+        for (int i = 0; i < 256; i++)
+        {
+            ConstructParts((_PARTS*)((nint)self + i * 328));
+        }
+        return self;
+    }
+
     [SpecialName]
     public static _DAMAGE* ConstructDamage(_DAMAGE* self)
     {
@@ -495,6 +540,49 @@ internal unsafe partial class Module
         // All other messages get the default Windows handling.
         return DefWindowProcA(hWnd, msg, wParam, lParam);
     }
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate int WndProc(HWND__* hWnd, uint msg, uint wParam, int lParam);
+
+    // Kept alive here because the window class holds a pointer into it.
+    private static readonly WndProc msgProc = MsgProc;
+
+    /// <summary>
+    /// Registers the window class, opens the window and runs the message loop until WM_QUIT, whose
+    /// wParam is returned.
+    /// </summary>
+    public static int WinMain(HINSTANCE__* hInst, HINSTANCE__* hPrevInstance, sbyte* lpCmdLine, int nCmdShow)
+    {
+        fixed (byte* name = System.Text.Encoding.ASCII.GetBytes("Game\0"))
+        {
+            // cbSize 0, lpfnWndProc 8, hInstance 20, lpszClassName 40.
+            tagWNDCLASSEXA wc = default;
+            *(int*)((nint)(&wc) + 0) = 48;
+            *(nint*)((nint)(&wc) + 8) = Marshal.GetFunctionPointerForDelegate(msgProc);
+            *(HINSTANCE__**)((nint)(&wc) + 20) = hInst;
+            *(sbyte**)((nint)(&wc) + 40) = (sbyte*)name;
+            RegisterClassExA(&wc);
+            // WS_OVERLAPPEDWINDOW.
+            HWND__* hWnd = CreateWindowExA(0u, (sbyte*)name, (sbyte*)name, 0xCF0000u, 0, 0, 640, 480, GetDesktopWindow(), null, hInst, null);
+            ShowWindow(hWnd, nCmdShow);
+            UpdateWindow(hWnd);
+            // tagMSG: message at 4, wParam at 8. WM_QUIT is 18; PM_REMOVE is 1.
+            tagMSG msg = default;
+            while (*(uint*)((nint)(&msg) + 4) != 18u)
+            {
+                if (PeekMessageA(&msg, null, 0u, 0u, 1u) != 0)
+                {
+                    TranslateMessage(&msg);
+                    DispatchMessageA(&msg);
+                }
+            }
+            UnregisterClassA((sbyte*)name, hInst);
+            return *(int*)((nint)(&msg) + 8);
+        }
+    }
+
+    // SW_SHOWDEFAULT is 10.
+    public static int Main() => WinMain(GetModuleHandleA(null), null, null, 10);
 
     [SpecialName]
     public static D3DXVECTOR2* ConstructVector2(D3DXVECTOR2* self) => self;
@@ -644,6 +732,48 @@ internal unsafe partial class Module
     }
 
     /// <summary>
+    /// Reads the RIFF/WAVE header and the 'fmt ' chunk into a new format block. On failure the block
+    /// is freed and *ppwfxInfo stays null.
+    /// </summary>
+    public static int ReadMMIO(HMMIO__* hmmioIn, _MMCKINFO* pckInRIFF, tWAVEFORMATEX** ppwfxInfo)
+    {
+        _MMCKINFO ckIn = default;
+        byte* pcmWaveFormat = stackalloc byte[16];
+        ushort cbExtraBytes = 0;
+        *ppwfxInfo = null;
+        // 'RIFF' with the form type 'WAVE' at offset 8, as little-endian FOURCCs.
+        if (0 != mmioDescend(hmmioIn, pckInRIFF, null, 0u) || *(int*)pckInRIFF != 1179011410 || *(int*)((nint)pckInRIFF + 8) != 1163280727)
+        {
+            return -2147467259;
+        }
+        // 'fmt ', found inside the RIFF chunk; it holds at least a PCMWAVEFORMAT.
+        *(int*)&ckIn = 544501094;
+        if (0 != mmioDescend(hmmioIn, &ckIn, pckInRIFF, 0x10u) || *(uint*)((nint)(&ckIn) + 4) < 16u || mmioRead(hmmioIn, (sbyte*)pcmWaveFormat, 16) != 16)
+        {
+            return -2147467259;
+        }
+        // Tag 1 is PCM, which has no extra bytes; any other tag is followed by their count.
+        if (*(ushort*)pcmWaveFormat != 1 && mmioRead(hmmioIn, (sbyte*)&cbExtraBytes, 2) != 2)
+        {
+            return -2147467259;
+        }
+        *ppwfxInfo = (tWAVEFORMATEX*)@new(18u + cbExtraBytes);
+        if (*ppwfxInfo == null)
+        {
+            return -2147467259;
+        }
+        memcpy(*ppwfxInfo, pcmWaveFormat, 16u);
+        *(ushort*)((nint)(*ppwfxInfo) + 16) = cbExtraBytes;
+        if (mmioRead(hmmioIn, (sbyte*)((nint)(*ppwfxInfo) + 18), cbExtraBytes) != cbExtraBytes || 0 != mmioAscend(hmmioIn, &ckIn, 0u))
+        {
+            delete(*ppwfxInfo);
+            *ppwfxInfo = null;
+            return -2147467259;
+        }
+        return 0;
+    }
+
+    /// <summary>
     /// Places the file at the start of the sample data and fills pckIn with its size. It can be
     /// called again to rewind.
     /// </summary>
@@ -713,6 +843,44 @@ internal unsafe partial class Module
         return result;
     }
 
+    /// <summary>
+    /// Copies up to cbRead bytes of the chunk through the mmio buffer and lowers the chunk's
+    /// remaining size by what it takes.
+    /// </summary>
+    public static int WaveReadFile(HMMIO__* hmmioIn, uint cbRead, byte* pbDest, _MMCKINFO* pckIn, uint* cbActualRead)
+    {
+        _MMIOINFO mmioinfoIn = default;
+        *cbActualRead = 0u;
+        if (0 != mmioGetInfo(hmmioIn, &mmioinfoIn, 0u))
+        {
+            return -2147467259;
+        }
+        uint cbDataIn = cbRead;
+        if (cbDataIn > *(uint*)((nint)pckIn + 4))
+        {
+            cbDataIn = *(uint*)((nint)pckIn + 4);
+        }
+        *(uint*)((nint)pckIn + 4) -= cbDataIn;
+        for (uint cT = 0u; cT < cbDataIn; cT++)
+        {
+            // pchNext at 28 and pchEndRead at 32; an empty buffer is refilled with MMIO_READ (0).
+            if (*(uint*)((nint)(&mmioinfoIn) + 28) >= *(uint*)((nint)(&mmioinfoIn) + 32))
+            {
+                if (0 != mmioAdvance(hmmioIn, &mmioinfoIn, 0u) || *(uint*)((nint)(&mmioinfoIn) + 28) >= *(uint*)((nint)(&mmioinfoIn) + 32))
+                {
+                    return -2147467259;
+                }
+            }
+            pbDest[cT] = *(*(byte**)((nint)(&mmioinfoIn) + 28))++;
+        }
+        if (0 != mmioSetInfo(hmmioIn, &mmioinfoIn, 0u))
+        {
+            return -2147467259;
+        }
+        *cbActualRead = cbDataIn;
+        return 0;
+    }
+
     public static int CloseWaveSoundRead(CWaveSoundRead* self)
     {
         mmioClose(*(HMMIO__**)((nint)self + 4), 0u);
@@ -721,6 +889,38 @@ internal unsafe partial class Module
 
     [SpecialName]
     public static ID3DXAllocateHierarchy* ConstructAllocateHierarchy(ID3DXAllocateHierarchy* self) => self;
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate int DestroyFrameProc(CAllocateHierarchy* self, _D3DXFRAME* pFrameToFree);
+
+    [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+    public delegate int DestroyMeshContainerProc(CAllocateHierarchy* self, _D3DXMESHCONTAINER* pMeshContainerBase);
+
+    // Kept alive here because the vtable holds pointers into them.
+    private static readonly DestroyFrameProc destroyFrameProc = DestroyFrame;
+    private static readonly DestroyMeshContainerProc destroyMeshContainerProc = DestroyMeshContainer;
+    private static void** allocateHierarchyVtable;
+
+    /// <summary>
+    /// Offset 0 gets the vtable of ID3DXAllocateHierarchy's four slots, 4 the owning object. Nothing
+    /// here loads X files, so CreateFrame (0) and CreateMeshContainer (1) stay null.
+    /// </summary>
+    [SpecialName]
+    public static CAllocateHierarchy* ConstructAllocateHierarchy(CAllocateHierarchy* self, CD3DXObject* pObject)
+    {
+        ConstructAllocateHierarchy((ID3DXAllocateHierarchy*)self);
+        if (allocateHierarchyVtable == null)
+        {
+            void** vtable = (void**)@new(16u);
+            memset(vtable, 0, 16u);
+            vtable[2] = (void*)Marshal.GetFunctionPointerForDelegate(destroyFrameProc);
+            vtable[3] = (void*)Marshal.GetFunctionPointerForDelegate(destroyMeshContainerProc);
+            allocateHierarchyVtable = vtable;
+        }
+        *(void***)((nint)self + 0) = allocateHierarchyVtable;
+        *(CD3DXObject**)((nint)self + 4) = pObject;
+        return self;
+    }
 
     public static int DestroyFrame(CAllocateHierarchy* self, _D3DXFRAME* pFrameToFree)
     {
@@ -771,6 +971,45 @@ internal unsafe partial class Module
             delete(self);
         }
         return self;
+    }
+
+    /// <summary>
+    /// Frees and zeroes what the container owns; pNextMeshContainer (32) is not owned.
+    /// </summary>
+    public static void mt(CD3DXMesh* self)
+    {
+        // The offsets that are freed with delete, and those that hold a COM object to Release.
+        foreach (int offset in new[] { 0, 12, 16, 24, 44, 56, 60 })
+        {
+            if (*(int*)((nint)self + offset) != 0)
+            {
+                delete(*(void**)((nint)self + offset));
+                *(int*)((nint)self + offset) = 0;
+            }
+        }
+        if (*(int*)((nint)self + 36) != 0)
+        {
+            // One texture per material (NumMaterials at 20), each may be null.
+            for (uint i = 0u; i < *(uint*)((nint)self + 20); i++)
+            {
+                void* texture = (*(void***)((nint)self + 36))[i];
+                if (texture != null)
+                {
+                    ((delegate* unmanaged[Stdcall]<void*, uint>)(*(void***)texture)[2])(texture);
+                }
+            }
+            delete(*(void**)((nint)self + 36));
+            *(int*)((nint)self + 36) = 0;
+        }
+        foreach (int offset in new[] { 8, 28, 40, 52 })
+        {
+            void* unknown = *(void**)((nint)self + offset);
+            if (unknown != null)
+            {
+                ((delegate* unmanaged[Stdcall]<void*, uint>)(*(void***)unknown)[2])(unknown);
+                *(int*)((nint)self + offset) = 0;
+            }
+        }
     }
 
     [SpecialName]
@@ -940,6 +1179,29 @@ internal unsafe partial class Module
     }
 
     /// <summary>
+    /// Releases the model: the frame tree through a CAllocateHierarchy, the bone matrices and the
+    /// animation controller.
+    /// </summary>
+    public static void nb(CD3DXObject* self)
+    {
+        CAllocateHierarchy Alloc;
+        ConstructAllocateHierarchy(&Alloc, self);
+        if (*(int*)((nint)self + 8) != 0)
+        {
+            D3DXFrameDestroy(*(_D3DXFRAME**)((nint)self + 8), (ID3DXAllocateHierarchy*)&Alloc);
+            *(int*)((nint)self + 8) = 0;
+        }
+        FreeAligned(*(void**)((nint)self + 4));
+        *(int*)((nint)self + 4) = 0;
+        void* controller = *(void**)((nint)self + 12);
+        if (controller != null)
+        {
+            ((delegate* unmanaged[Stdcall]<void*, uint>)(*(void***)controller)[2])(controller);
+            *(int*)((nint)self + 12) = 0;
+        }
+    }
+
+    /// <summary>
     /// Visits every mesh container in the tree, depth first, starting at the given frame.
     /// </summary>
     public static void VisitFrame(CD3DXObject* self, _D3DXFRAME* pD3DXFrame)
@@ -960,12 +1222,68 @@ internal unsafe partial class Module
         }
     }
 
+    /// <summary>
+    /// Draws one mesh container at its frame's combined matrix, a subset per material.
+    /// </summary>
+    public static void nd(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase, _D3DXFRAME* pFrameBase)
+    {
+        void* mesh = *(void**)((nint)pMeshContainerBase + 8);
+        if (mesh == null)
+        {
+            return;
+        }
+        void* device = null;
+        ((delegate* unmanaged[Stdcall]<void*, void**, int>)(*(void***)mesh)[10])(mesh, &device);
+        // D3DTS_WORLD is 256.
+        ((delegate* unmanaged[Stdcall]<void*, int, D3DXMATRIX*, int>)(*(void***)device)[44])(device, 256, (D3DXMATRIX*)((nint)pFrameBase + 80));
+        void** textures = *(void***)((nint)pMeshContainerBase + 36);
+        for (uint i = 0u; i < *(uint*)((nint)pMeshContainerBase + 20); i++)
+        {
+            // Each D3DXMATERIAL is 72 bytes and starts with its D3DMATERIAL9.
+            ((delegate* unmanaged[Stdcall]<void*, void*, int>)(*(void***)device)[49])(device, (void*)(*(nint*)((nint)pMeshContainerBase + 12) + i * 72));
+            ((delegate* unmanaged[Stdcall]<void*, uint, void*, int>)(*(void***)device)[65])(device, 0u, (textures == null) ? null : textures[i]);
+            ((delegate* unmanaged[Stdcall]<void*, uint, int>)(*(void***)mesh)[3])(mesh, i);
+        }
+        ((delegate* unmanaged[Stdcall]<void*, uint>)(*(void***)device)[2])(device);
+    }
+
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool SetupFrame(CD3DXObject* self, _D3DXFRAME* pD3DXFrame)
     {
         // Stops at the first mesh container or child frame that reports failure and returns false;
         // frames after it are not set up. An empty slot (0) counts as success.
-        return ((*(int*)((nint)pD3DXFrame + 68) == 0 || (ng(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68)) ? 1 : 0) >= 0) && (*(int*)((nint)pD3DXFrame + 72) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72)) ? 1 : 0) >= 0) && (*(int*)((nint)pD3DXFrame + 76) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)) ? 1 : 0) >= 0)) ? true : false;
+        return ((*(int*)((nint)pD3DXFrame + 68) == 0 || (ng(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 72) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 76) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)) ? 1 : 0) > 0)) ? true : false;
+    }
+
+    /// <summary>
+    /// Points each bone of a skinned container at the combined matrix of the frame of its name.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static bool ng(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase)
+    {
+        void* skinInfo = *(void**)((nint)pMeshContainerBase + 28);
+        if (skinInfo == null)
+        {
+            return true;
+        }
+        uint numBones = ((delegate* unmanaged[Stdcall]<void*, uint>)(*(void***)skinInfo)[9])(skinInfo);
+        void** boneMatrixPtrs = (void**)@new(numBones * 4u);
+        *(void***)((nint)pMeshContainerBase + 56) = boneMatrixPtrs;
+        if (boneMatrixPtrs == null)
+        {
+            return false;
+        }
+        for (uint i = 0u; i < numBones; i++)
+        {
+            sbyte* boneName = ((delegate* unmanaged[Stdcall]<void*, uint, sbyte*>)(*(void***)skinInfo)[15])(skinInfo, i);
+            _D3DXFRAME* frame = D3DXFrameFind(*(_D3DXFRAME**)((nint)self + 8), boneName);
+            if (frame == null)
+            {
+                return false;
+            }
+            boneMatrixPtrs[i] = (void*)((nint)frame + 80);
+        }
+        return true;
     }
 
     /// <summary>
@@ -1022,6 +1340,20 @@ internal unsafe partial class Module
             }
             motion++;
         }
+    }
+
+    /// <summary>
+    /// Enables or disables one track of the animation controller; false without a controller.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public static bool nl(CD3DXObject* self, uint track, int enable)
+    {
+        void* controller = *(void**)((nint)self + 12);
+        if (controller == null)
+        {
+            return false;
+        }
+        return ((delegate* unmanaged[Stdcall]<void*, uint, int, int>)(*(void***)controller)[22])(controller, track, enable) >= 0;
     }
 
     /// <summary>
