@@ -42,12 +42,12 @@ case "$1" in
     test)
         install
         build
-        mono32 "$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.x86.exe" "$OUT/Game.Tests.dll" -noshadow </dev/null
+        mono32 "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$OUT/Game.Tests.dll" -noshadow </dev/null
         ;;
     start)
         [ -x "$MONO32/usr/bin/mono-sgen" ] || install
-        [ -f "$OUT/Game.exe" ] || build
-        exec env MONO_CONFIG=$MONO32/config "$MONO32/usr/bin/mono-sgen" "$OUT/Game.exe"
+        [ -f "$OUT/Game.exe" ] && [ -f "$OUT/libuser32.so" ] || build >&2
+        mono32 "$OUT/Game.exe"
         ;;
     *)
         echo "usage: $0 test|start" >&2
