@@ -24,7 +24,7 @@ typedef struct {
     unsigned adwInfo[3], dwReserved1, dwReserved2; void *hmmio;
 } MMIOINFO;
 
-/* The buffer holds the file's bytes from buffer_offset on; the file itself stands just past them. */
+/* The buffer holds filled bytes of the file from buffer_offset on; refill seeks the file itself. */
 typedef struct { FILE *file; long buffer_offset; size_t filled; char *next; char buffer[BUFFER_SIZE]; } MMIO;
 
 static long position(MMIO *h) { return h->buffer_offset + (h->next - h->buffer); }
@@ -94,7 +94,6 @@ int WINAPI mmioSeek(MMIO *h, int offset, int origin)
     h->buffer_offset = base + offset;
     h->filled = 0;
     h->next = h->buffer;
-    fseek(h->file, h->buffer_offset, SEEK_SET);
     return (int)h->buffer_offset;
 }
 
