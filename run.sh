@@ -42,7 +42,7 @@ case "$1" in
     test)
         install
         build
-        mono32 "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$OUT/Game.Tests.dll" -noshadow </dev/null
+        mono32 "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.x86.exe" "$OUT/Game.Tests.dll" -noshadow -parallel none </dev/null
         ;;
     start)
         [ -x "$MONO32/usr/bin/mono-sgen" ] || install

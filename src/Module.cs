@@ -797,6 +797,7 @@ internal unsafe partial class Module
     public static CWaveSoundRead* ConstructWaveSoundRead(CWaveSoundRead* self)
     {
         *(int*)((nint)self + 0) = 0;
+        *(int*)((nint)self + 4) = 0;
         return self;
     }
 
@@ -813,8 +814,9 @@ internal unsafe partial class Module
 
     public static int OpenWaveSoundRead(CWaveSoundRead* self, sbyte* strFilename)
     {
-        // A format block from an earlier open is freed first, so a CWaveSoundRead object can be
-        // reopened without leaking it.
+        // A file and format block from an earlier open are closed and freed first, so a
+        // CWaveSoundRead object can be reopened without leaking them.
+        CloseWaveSoundRead(self);
         if (*(int*)((nint)self + 0) != 0)
         {
             delete(*(void**)((nint)self + 0));
@@ -884,6 +886,7 @@ internal unsafe partial class Module
     public static int CloseWaveSoundRead(CWaveSoundRead* self)
     {
         mmioClose(*(HMMIO__**)((nint)self + 4), 0u);
+        *(int*)((nint)self + 4) = 0;
         return 0;
     }
 

@@ -74,6 +74,18 @@ public unsafe class WaveTests
     }
 
     [Fact]
+    public void ReopeningClosesTheEarlierFile()
+    {
+        string path = Write("game-reopen.wav", "WAVE", ("fmt ", Format(1)), ("data", new byte[] { 5, 6 }));
+        CWaveSoundRead* wave = Open(path, out int hr);
+        int files = Directory.GetFiles("/proc/self/fd").Length;
+        Assert.Equal(0, Module.OpenWaveSoundRead(wave, ModuleTests.Text(path)));
+        Assert.Equal(files, Directory.GetFiles("/proc/self/fd").Length);
+        Assert.Equal(new byte[] { 5, 6 }, ReadAll(wave, 2u));
+        Module.DestroyWaveSoundRead(wave);
+    }
+
+    [Fact]
     public void OtherFormatsKeepTheirExtraBytes()
     {
         string path = Write("game-extra.wav", "WAVE", ("fmt ", Format(3, 2, 0, 0xAA, 0xBB)), ("data", new byte[] { 1, 2, 3, 4 }));
@@ -100,7 +112,7 @@ public unsafe class WaveTests
             CWaveSoundRead* wave = Open(path, out int hr);
             Assert.True(hr < 0, path);
             Assert.Equal(0, *(int*)wave);
-            Module.delete(wave);
+            Module.DestroyWaveSoundRead(wave);
         }
     }
 }
