@@ -78,6 +78,7 @@ public unsafe class WaveTests
     {
         string path = Write("game-reopen.wav", "WAVE", ("fmt ", Format(1)), ("data", new byte[] { 5, 6 }));
         CWaveSoundRead* wave = Open(path, out int hr);
+        Assert.Equal(0, hr);
         int files = Directory.GetFiles("/proc/self/fd").Length;
         Assert.Equal(0, Module.OpenWaveSoundRead(wave, ModuleTests.Text(path)));
         Assert.Equal(files, Directory.GetFiles("/proc/self/fd").Length);
