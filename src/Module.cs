@@ -480,7 +480,7 @@ internal unsafe partial class Module
     [SpecialName]
     public static _SKILL* ConstructSkill(_SKILL* self)
     {
-        li((_OBJECT*)((nint)self + 4));
+        ConstructObject((_OBJECT*)((nint)self + 4));
         return self;
     }
 
@@ -488,7 +488,7 @@ internal unsafe partial class Module
     /// The object's constructor: its 256 parts sit 328 bytes apart from offset 0.
     /// </summary>
     [SpecialName]
-    public static _OBJECT* li(_OBJECT* self)
+    public static _OBJECT* ConstructObject(_OBJECT* self)
     {
         for (int i = 0; i < 256; i++)
         {
@@ -968,7 +968,7 @@ internal unsafe partial class Module
 
     public static void* DeleteD3DXMesh(CD3DXMesh* self, uint flags)
     {
-        mt((CD3DXMesh*)self);
+        DestructD3DXMesh((CD3DXMesh*)self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -979,7 +979,7 @@ internal unsafe partial class Module
     /// <summary>
     /// Frees and zeroes what the container owns; pNextMeshContainer (32) is not owned.
     /// </summary>
-    public static void mt(CD3DXMesh* self)
+    public static void DestructD3DXMesh(CD3DXMesh* self)
     {
         // The offsets that are freed with delete, and those that hold a COM object to Release.
         foreach (int offset in new[] { 0, 12, 16, 24, 44, 56, 60 })
@@ -1178,14 +1178,14 @@ internal unsafe partial class Module
 
     public static void DestructD3DXObject(CD3DXObject* self)
     {
-        nb(self);
+        ReleaseModel(self);
     }
 
     /// <summary>
     /// Releases the model: the frame tree through a CAllocateHierarchy, the bone matrices and the
     /// animation controller.
     /// </summary>
-    public static void nb(CD3DXObject* self)
+    public static void ReleaseModel(CD3DXObject* self)
     {
         CAllocateHierarchy Alloc;
         ConstructAllocateHierarchy(&Alloc, self);
@@ -1213,7 +1213,7 @@ internal unsafe partial class Module
         // container on this frame is visited before the frames at 72 and 76.
         for (_D3DXMESHCONTAINER* container = *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68); container != null; container = *(_D3DXMESHCONTAINER**)((nint)container + 32))
         {
-            nd(self, container, pD3DXFrame);
+            DrawMeshContainer(self, container, pD3DXFrame);
         }
         if (*(int*)((nint)pD3DXFrame + 72) != 0)
         {
@@ -1228,7 +1228,7 @@ internal unsafe partial class Module
     /// <summary>
     /// Draws one mesh container at its frame's combined matrix, a subset per material.
     /// </summary>
-    public static void nd(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase, _D3DXFRAME* pFrameBase)
+    public static void DrawMeshContainer(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase, _D3DXFRAME* pFrameBase)
     {
         void* mesh = *(void**)((nint)pMeshContainerBase + 8);
         if (mesh == null)
@@ -1255,14 +1255,14 @@ internal unsafe partial class Module
     {
         // Stops at the first mesh container or child frame that reports failure and returns false;
         // frames after it are not set up. An empty slot (0) counts as success.
-        return ((*(int*)((nint)pD3DXFrame + 68) == 0 || (ng(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 72) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 76) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)) ? 1 : 0) > 0)) ? true : false;
+        return ((*(int*)((nint)pD3DXFrame + 68) == 0 || (SetupBoneMatrixPointers(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 72) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 76) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)) ? 1 : 0) > 0)) ? true : false;
     }
 
     /// <summary>
     /// Points each bone of a skinned container at the combined matrix of the frame of its name.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    public static bool ng(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase)
+    public static bool SetupBoneMatrixPointers(CD3DXObject* self, _D3DXMESHCONTAINER* pMeshContainerBase)
     {
         void* skinInfo = *(void**)((nint)pMeshContainerBase + 28);
         if (skinInfo == null)
@@ -1333,13 +1333,13 @@ internal unsafe partial class Module
         // The chosen motion is set first with 1, and every other index below MotionNum is then set
         // with 0. A MotionNo at or above MotionNum is still set, and all motions below MotionNum
         // get 0.
-        nl((CD3DXObject*)TmpObject, (uint)MotionNo, 1);
+        SetTrackEnable((CD3DXObject*)TmpObject, (uint)MotionNo, 1);
         uint motion = 0u;
         while (motion < MotionNum)
         {
             if (motion != MotionNo)
             {
-                nl((CD3DXObject*)TmpObject, (uint)motion, 0);
+                SetTrackEnable((CD3DXObject*)TmpObject, (uint)motion, 0);
             }
             motion++;
         }
@@ -1349,7 +1349,7 @@ internal unsafe partial class Module
     /// Enables or disables one track of the animation controller; false without a controller.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    public static bool nl(CD3DXObject* self, uint track, int enable)
+    public static bool SetTrackEnable(CD3DXObject* self, uint track, int enable)
     {
         void* controller = *(void**)((nint)self + 12);
         if (controller == null)

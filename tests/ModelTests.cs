@@ -150,13 +150,13 @@ public unsafe class ModelTests
         Module.SelectMotion(obj, obj, 2u, 3u);
         Assert.Equal(new[] { 0, 0, 1 }, Tracks(controller));
         // A motion the controller has no track for is refused, and the others are still disabled.
-        Assert.False(Module.nl(obj, 3u, 1));
+        Assert.False(Module.SetTrackEnable(obj, 3u, 1));
         Module.SelectMotion(obj, obj, 3u, 3u);
         Assert.Equal(new[] { 0, 0, 0 }, Tracks(controller));
 
         CD3DXObject* bare = Object(null);
         Module.SelectMotion(bare, bare, 1u, 3u);
-        Assert.False(Module.nl(bare, 1u, 1));
+        Assert.False(Module.SetTrackEnable(bare, 1u, 1));
     }
 
     // Each track's Enable, from its D3DXTRACK_DESC.

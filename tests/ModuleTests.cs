@@ -74,7 +74,7 @@ public unsafe class ModuleTests
     {
         byte* obj = (byte*)Module.@new(86104u);
         Module.memset(obj, 0, 86104u);
-        Module.li((_OBJECT*)obj);
+        Module.ConstructObject((_OBJECT*)obj);
         Assert.True(Module.JudgeObject((_OBJECT*)obj));
         *(int*)(obj + 83968) = 3;
         for (int i = 0; i < 3; i++)
