@@ -399,7 +399,7 @@ internal unsafe partial class Module
     /// </summary>
     public static D3DXVECTOR3* AddVector3(D3DXVECTOR3* self, D3DXVECTOR3* result, D3DXVECTOR3* other)
     {
-        ConstructVector3((D3DXVECTOR3*)result, *(float*)((nint)self + 0) + *(float*)((nint)other + 0), *(float*)((nint)self + 4) + *(float*)((nint)other + 4), *(float*)((nint)self + 8) + *(float*)((nint)other + 8));
+        ConstructVector3(result, *(float*)((nint)self + 0) + *(float*)((nint)other + 0), *(float*)((nint)self + 4) + *(float*)((nint)other + 4), *(float*)((nint)self + 8) + *(float*)((nint)other + 8));
         return result;
     }
 
@@ -533,7 +533,6 @@ internal unsafe partial class Module
             // Key-down messages are consumed and return 0 without any action.
             case 256u:
             {
-                _ = wParam;
                 return 0;
             }
         }
@@ -622,7 +621,7 @@ internal unsafe partial class Module
     /// </summary>
     public static D3DXMATRIX* AddMatrix(D3DXMATRIX* self, D3DXMATRIX* result, D3DXMATRIX* other)
     {
-        ConstructMatrix((D3DXMATRIX*)result, *(float*)((nint)self + 0) + *(float*)((nint)other + 0), *(float*)((nint)self + 4) + *(float*)((nint)other + 4), *(float*)((nint)self + 8) + *(float*)((nint)other + 8), *(float*)((nint)self + 12) + *(float*)((nint)other + 12), *(float*)((nint)self + 16) + *(float*)((nint)other + 16), *(float*)((nint)self + 20) + *(float*)((nint)other + 20), *(float*)((nint)self + 24) + *(float*)((nint)other + 24), *(float*)((nint)self + 28) + *(float*)((nint)other + 28), *(float*)((nint)self + 32) + *(float*)((nint)other + 32), *(float*)((nint)self + 36) + *(float*)((nint)other + 36), *(float*)((nint)self + 40) + *(float*)((nint)other + 40), *(float*)((nint)self + 44) + *(float*)((nint)other + 44), *(float*)((nint)self + 48) + *(float*)((nint)other + 48), *(float*)((nint)self + 52) + *(float*)((nint)other + 52), *(float*)((nint)self + 56) + *(float*)((nint)other + 56), *(float*)((nint)self + 60) + *(float*)((nint)other + 60));
+        ConstructMatrix(result, *(float*)((nint)self + 0) + *(float*)((nint)other + 0), *(float*)((nint)self + 4) + *(float*)((nint)other + 4), *(float*)((nint)self + 8) + *(float*)((nint)other + 8), *(float*)((nint)self + 12) + *(float*)((nint)other + 12), *(float*)((nint)self + 16) + *(float*)((nint)other + 16), *(float*)((nint)self + 20) + *(float*)((nint)other + 20), *(float*)((nint)self + 24) + *(float*)((nint)other + 24), *(float*)((nint)self + 28) + *(float*)((nint)other + 28), *(float*)((nint)self + 32) + *(float*)((nint)other + 32), *(float*)((nint)self + 36) + *(float*)((nint)other + 36), *(float*)((nint)self + 40) + *(float*)((nint)other + 40), *(float*)((nint)self + 44) + *(float*)((nint)other + 44), *(float*)((nint)self + 48) + *(float*)((nint)other + 48), *(float*)((nint)self + 52) + *(float*)((nint)other + 52), *(float*)((nint)self + 56) + *(float*)((nint)other + 56), *(float*)((nint)self + 60) + *(float*)((nint)other + 60));
         return result;
     }
 
@@ -687,7 +686,7 @@ internal unsafe partial class Module
         // The reciprocal is taken once and multiplied in, so there is one division instead of
         // three. A divisor of 0 gives infinities or NaNs and no exception.
         float inverse = 1.0F / divisor;
-        ConstructVector3((D3DXVECTOR3*)result, *(float*)((nint)self + 0) * inverse, *(float*)((nint)self + 4) * inverse, *(float*)((nint)self + 8) * inverse);
+        ConstructVector3(result, *(float*)((nint)self + 0) * inverse, *(float*)((nint)self + 4) * inverse, *(float*)((nint)self + 8) * inverse);
         return result;
     }
 
@@ -711,9 +710,8 @@ internal unsafe partial class Module
     /// </summary>
     public static int WaveOpenFile(sbyte* strFileName, HMMIO__** phmmioIn, tWAVEFORMATEX** ppwfxInfo, _MMCKINFO* pckInRIFF)
     {
-        HMMIO__* hmmio = null;
         // Flag 0x10000 asks mmio to buffer the reads; null means the file could not be opened.
-        hmmio = mmioOpenA(strFileName, null, 0x10000u);
+        HMMIO__* hmmio = mmioOpenA(strFileName, null, 0x10000u);
         if (hmmio == null)
         {
             // This is the generic E_FAIL HRESULT; callers check for a negative result.
@@ -804,7 +802,7 @@ internal unsafe partial class Module
     public static void DestroyWaveSoundRead(CWaveSoundRead* self)
     {
         // The handle is closed before the format block is freed.
-        CloseWaveSoundRead((CWaveSoundRead*)self);
+        CloseWaveSoundRead(self);
         if (*(int*)((nint)self + 0) != 0)
         {
             delete(*(void**)((nint)self + 0));
@@ -829,20 +827,17 @@ internal unsafe partial class Module
         {
             return hr;
         }
-        hr = ResetWaveSoundRead(self);
-        return hr;
+        return ResetWaveSoundRead(self);
     }
 
     public static int ResetWaveSoundRead(CWaveSoundRead* self)
     {
-        int result = WaveStartDataRead((HMMIO__**)((nint)self + 4), (_MMCKINFO*)((nint)self + 8), (_MMCKINFO*)((nint)self + 28));
-        return result;
+        return WaveStartDataRead((HMMIO__**)((nint)self + 4), (_MMCKINFO*)((nint)self + 8), (_MMCKINFO*)((nint)self + 28));
     }
 
     public static int ReadWaveSoundRead(CWaveSoundRead* self, uint nSizeToRead, byte* pbData, uint* pnSizeRead)
     {
-        int result = WaveReadFile(*(HMMIO__**)((nint)self + 4), nSizeToRead, pbData, (_MMCKINFO*)((nint)self + 8), pnSizeRead);
-        return result;
+        return WaveReadFile(*(HMMIO__**)((nint)self + 4), nSizeToRead, pbData, (_MMCKINFO*)((nint)self + 8), pnSizeRead);
     }
 
     /// <summary>
@@ -927,13 +922,10 @@ internal unsafe partial class Module
 
     public static int DestroyFrame(CAllocateHierarchy* self, _D3DXFRAME* pFrameToFree)
     {
-        CD3DXFrame* frame = (CD3DXFrame*)pFrameToFree;
-        if (frame != null)
+        if (pFrameToFree != null)
         {
-            CD3DXFrame* toDelete = frame;
             // Flag 1 tells DeleteD3DXFrame to free the memory as well as run the destructor.
-            void* deleted = ((toDelete == null) ? null : DeleteD3DXFrame(toDelete, 1u));
-            frame = null;
+            DeleteD3DXFrame((CD3DXFrame*)pFrameToFree, 1u);
         }
         return 0;
     }
@@ -944,7 +936,7 @@ internal unsafe partial class Module
     /// </summary>
     public static void* DeleteD3DXFrame(CD3DXFrame* self, uint flags)
     {
-        DestructD3DXFrame((CD3DXFrame*)self);
+        DestructD3DXFrame(self);
         // Bit 0 frees the object itself; without it only the owned name is released and the memory
         // stays with the caller.
         if ((flags & 1) != 0)
@@ -956,19 +948,16 @@ internal unsafe partial class Module
 
     public static int DestroyMeshContainer(CAllocateHierarchy* self, _D3DXMESHCONTAINER* pMeshContainerBase)
     {
-        CD3DXMesh* mesh = (CD3DXMesh*)pMeshContainerBase;
-        if (mesh != null)
+        if (pMeshContainerBase != null)
         {
-            CD3DXMesh* toDelete = mesh;
-            void* deleted = ((toDelete == null) ? null : DeleteD3DXMesh(toDelete, 1u));
-            mesh = null;
+            DeleteD3DXMesh((CD3DXMesh*)pMeshContainerBase, 1u);
         }
         return 0;
     }
 
     public static void* DeleteD3DXMesh(CD3DXMesh* self, uint flags)
     {
-        DestructD3DXMesh((CD3DXMesh*)self);
+        DestructD3DXMesh(self);
         if ((flags & 1) != 0)
         {
             delete(self);
@@ -1074,8 +1063,7 @@ internal unsafe partial class Module
             *(int*)((nint)self + 0) = 0;
         }
         // The pointer is stored in a 32-bit field, so this layout assumes a 32-bit process.
-        int buffer = (int)@new(length);
-        *(int*)((nint)self + 0) = buffer;
+        *(int*)((nint)self + 0) = (int)@new(length);
         memcpy(*(void**)((nint)self + 0), Name, length);
     }
 
@@ -1115,8 +1103,7 @@ internal unsafe partial class Module
             delete(*(void**)((nint)self + 0));
             *(int*)((nint)self + 0) = 0;
         }
-        int buffer = (int)@new(length);
-        *(int*)((nint)self + 0) = buffer;
+        *(int*)((nint)self + 0) = (int)@new(length);
         memcpy(*(void**)((nint)self + 0), Name, length);
     }
 
@@ -1159,7 +1146,7 @@ internal unsafe partial class Module
     {
         // Copies all 64 bytes of the 4x4 float matrix; the aligned copy has the same layout as the
         // unaligned one.
-        memcpy((void*)self, (void*)source, 64u);
+        memcpy(self, source, 64u);
         return self;
     }
 
@@ -1217,11 +1204,11 @@ internal unsafe partial class Module
         }
         if (*(int*)((nint)pD3DXFrame + 72) != 0)
         {
-            VisitFrame(self, (_D3DXFRAME*)(*(void**)((nint)pD3DXFrame + 72)));
+            VisitFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72));
         }
         if (*(int*)((nint)pD3DXFrame + 76) != 0)
         {
-            VisitFrame(self, (_D3DXFRAME*)(*(void**)((nint)pD3DXFrame + 76)));
+            VisitFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76));
         }
     }
 
@@ -1255,7 +1242,7 @@ internal unsafe partial class Module
     {
         // Stops at the first mesh container or child frame that reports failure and returns false;
         // frames after it are not set up. An empty slot (0) counts as success.
-        return ((*(int*)((nint)pD3DXFrame + 68) == 0 || (SetupBoneMatrixPointers(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 72) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72)) ? 1 : 0) > 0) && (*(int*)((nint)pD3DXFrame + 76) == 0 || (SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)) ? 1 : 0) > 0)) ? true : false;
+        return (*(int*)((nint)pD3DXFrame + 68) == 0 || SetupBoneMatrixPointers(self, *(_D3DXMESHCONTAINER**)((nint)pD3DXFrame + 68))) && (*(int*)((nint)pD3DXFrame + 72) == 0 || SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72))) && (*(int*)((nint)pD3DXFrame + 76) == 0 || SetupFrame(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76)));
     }
 
     /// <summary>
@@ -1295,30 +1282,29 @@ internal unsafe partial class Module
     /// </summary>
     public static void UpdateFrameMatrices(CD3DXObject* self, _D3DXFRAME* pD3DXFrame, D3DXMATRIX* pParentMatrix)
     {
-        CD3DXFrame* frame = (CD3DXFrame*)pD3DXFrame;
         if (pParentMatrix != null)
         {
             // Combined matrix at 80 = local matrix at 4 times the parent's combined matrix. This
             // must happen before the recursion below, which reads this frame's combined matrix.
-            D3DXMatrixMultiply((D3DXMATRIX*)((nint)frame + 80), ((D3DXMATRIX*)((nint)frame + 4)), pParentMatrix);
+            D3DXMatrixMultiply((D3DXMATRIX*)((nint)pD3DXFrame + 80), (D3DXMATRIX*)((nint)pD3DXFrame + 4), pParentMatrix);
         }
         else
         {
             // At the root there is no parent, so the combined matrix is just a copy of the local
             // one.
-            AssignMatrixA16((_D3DXMATRIXA16*)((nint)frame + 80), (D3DXMATRIX*)((nint)frame + 4));
+            AssignMatrixA16((_D3DXMATRIXA16*)((nint)pD3DXFrame + 80), (D3DXMATRIX*)((nint)pD3DXFrame + 4));
         }
-        if (*(int*)((nint)frame + 72) != 0)
+        if (*(int*)((nint)pD3DXFrame + 72) != 0)
         {
             // The frame at offset 72 is passed the same parent matrix as this frame, so it is
             // placed as a sibling.
-            UpdateFrameMatrices(self, (_D3DXFRAME*)(*(void**)((nint)frame + 72)), pParentMatrix);
+            UpdateFrameMatrices(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 72), pParentMatrix);
         }
-        if (*(int*)((nint)frame + 76) != 0)
+        if (*(int*)((nint)pD3DXFrame + 76) != 0)
         {
             // Children after the first are reached through offset 76 and are passed this frame's
             // combined matrix, so each one is placed relative to this frame.
-            UpdateFrameMatrices(self, (_D3DXFRAME*)(*(void**)((nint)frame + 76)), (D3DXMATRIX*)((nint)frame + 80));
+            UpdateFrameMatrices(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76), (D3DXMATRIX*)((nint)pD3DXFrame + 80));
         }
     }
 
@@ -1333,13 +1319,13 @@ internal unsafe partial class Module
         // The chosen motion is set first with 1, and every other index below MotionNum is then set
         // with 0. A MotionNo at or above MotionNum is still set, and all motions below MotionNum
         // get 0.
-        SetTrackEnable((CD3DXObject*)TmpObject, (uint)MotionNo, 1);
+        SetTrackEnable(TmpObject, MotionNo, 1);
         uint motion = 0u;
         while (motion < MotionNum)
         {
             if (motion != MotionNo)
             {
-                SetTrackEnable((CD3DXObject*)TmpObject, (uint)motion, 0);
+                SetTrackEnable(TmpObject, motion, 0);
             }
             motion++;
         }
@@ -1380,7 +1366,7 @@ internal unsafe partial class Module
     /// </summary>
     public static D3DXVECTOR3* SubtractVector3(D3DXVECTOR3* self, D3DXVECTOR3* result, D3DXVECTOR3* other)
     {
-        ConstructVector3((D3DXVECTOR3*)result, *(float*)((nint)self + 0) - *(float*)((nint)other + 0), *(float*)((nint)self + 4) - *(float*)((nint)other + 4), *(float*)((nint)self + 8) - *(float*)((nint)other + 8));
+        ConstructVector3(result, *(float*)((nint)self + 0) - *(float*)((nint)other + 0), *(float*)((nint)self + 4) - *(float*)((nint)other + 4), *(float*)((nint)self + 8) - *(float*)((nint)other + 8));
         return result;
     }
 
