@@ -1302,8 +1302,8 @@ internal unsafe partial class Module
         }
         if (*(int*)((nint)pD3DXFrame + 76) != 0)
         {
-            // Children after the first are reached through offset 76 and are passed this frame's
-            // combined matrix, so each one is placed relative to this frame.
+            // The first child is at offset 76 and the others hang off its sibling link at 72; they
+            // are passed this frame's combined matrix, so each one is placed relative to this frame.
             UpdateFrameMatrices(self, *(_D3DXFRAME**)((nint)pD3DXFrame + 76), (D3DXMATRIX*)((nint)pD3DXFrame + 80));
         }
     }
