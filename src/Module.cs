@@ -814,12 +814,7 @@ internal unsafe partial class Module
     {
         // A file and format block from an earlier open are closed and freed first, so a
         // CWaveSoundRead object can be reopened without leaking them.
-        CloseWaveSoundRead(self);
-        if (*(int*)((nint)self + 0) != 0)
-        {
-            delete(*(void**)((nint)self + 0));
-            *(int*)((nint)self + 0) = 0;
-        }
+        DestroyWaveSoundRead(self);
         // Offset 0 gets the format block, 4 the mmio handle and 28 the RIFF chunk info. Reset then
         // reads into the chunk info at 8.
         int hr = WaveOpenFile(strFilename, (HMMIO__**)((nint)self + 4), (tWAVEFORMATEX**)((nint)self + 0), (_MMCKINFO*)((nint)self + 28));
